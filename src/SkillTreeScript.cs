@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Has an empty Start and Update.
+/// </summary>
+public class SkillTreeScript : MonoBehaviour{
+    // Start is called before the first frame update
+    void Start(){
+        
+    }
+
+    // Update is called once per frame
+    void Update(){
+        
+    }
+}
