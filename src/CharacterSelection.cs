@@ -34,6 +34,7 @@ public class CharacterSelection : MonoBehaviour
     
     public void SaveCharacter(string input) 
     {
+        PlayerPrefs.SetString("playerName", playerName);
     }
 
     /// <summary>

@@ -2,7 +2,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine;
 
 /// <summary>
-/// Holds player health and rebuilds its colors every frame from the shared CharacterColors values.
+/// Holds player health and rebuilds its colors every frame from the shared CharacterColors values,
+/// unless liveColors keeps the colors pushed to it.
 /// </summary>
 public class Player : MonoBehaviour
 {
@@ -35,8 +36,10 @@ public class Player : MonoBehaviour
 
         // Channel values are stored as 0-255 and divided to fit Color's 0-1 range, e.g. 128
         // becomes about 0.502.
-        scarfColor = new Color(CharacterColors.scarfR / 255f, CharacterColors.scarfG / 255f, CharacterColors.scarfB / 255f, CharacterColors.scarfA / 255f);
-        playerSpriteColor = new Color(CharacterColors.playerR / 255f, CharacterColors.playerG / 255f, CharacterColors.playerB / 255f, CharacterColors.playerA / 255f);
+        if (!liveColors) {
+            scarfColor = new Color(CharacterColors.scarfR / 255f, CharacterColors.scarfG / 255f, CharacterColors.scarfB / 255f, CharacterColors.scarfA / 255f);
+            playerSpriteColor = new Color(CharacterColors.playerR / 255f, CharacterColors.playerG / 255f, CharacterColors.playerB / 255f, CharacterColors.playerA / 255f);
+        }
 
         scarf.color = scarfColor;
         playerSprite.color = playerSpriteColor;

@@ -43,10 +43,10 @@ public class Targeting : MonoBehaviour
         Vector3 localPos = new Vector3(localPlayer.transform.position.x, localPlayer.transform.position.y, localPlayer.transform.position.z);
         Vector3 remotePos = new Vector3(remotePlayer.transform.position.x, remotePlayer.transform.position.y, remotePlayer.transform.position.z);
 
-        // Adds the x and y differences before taking the absolute value, so offsets can cancel: a
-        // player at (+5, -5) measures 0.
-        localDist = (localPos.x - enemyPos.x) + (localPos.y - enemyPos.y);
-        remoteDist = (remotePos.x - enemyPos.x) + (remotePos.y - enemyPos.y);
+        // Sums the absolute x and y differences, so offsets can't cancel: a player at (+5, -5)
+        // measures 10.
+        localDist = Mathf.Abs(localPos.x - enemyPos.x) + Mathf.Abs(localPos.y - enemyPos.y);
+        remoteDist = Mathf.Abs(remotePos.x - enemyPos.x) + Mathf.Abs(remotePos.y - enemyPos.y);
 
 
         if (localDist < 0) {

@@ -316,6 +316,12 @@ public class Weapon : MonoBehaviour
                 }
             }
         }
+
+        // A charged volley carries the multiplied damage; the base damage is restored after it.
+        if (charged)
+        {
+            damage = saveDamage;
+        }
         
         yield return new WaitForSeconds(timeBetweenProjectiles);
         pc.canShoot = true;
@@ -369,9 +375,6 @@ public class Weapon : MonoBehaviour
                     StartCoroutine(InstantiateProjectile());
                     chargeTime = 0;
                     StartCoroutine(ChargeWait());
-                    // Base damage is restored right after the coroutine starts, which is before
-                    // its delayed projectiles spawn.
-                    damage = saveDamage;
                 }
             }
         }
@@ -385,15 +388,10 @@ public class Weapon : MonoBehaviour
                 {
                     if (pc.canShoot)
                     {
-                        // Each started coroutine fires a full burst, and all of them start in the
-                        // same frame.
-                        for (int i = 0; i < burstAmount; i++)
-                        {
-                            gunAudioSource.clip = shootSound;
-                            gunAudioSource.Play();
-                            StartCoroutine(InstantiateProjectile());
-                        }
-
+                        // One coroutine fires the whole burst of burstAmount shots.
+                        gunAudioSource.clip = shootSound;
+                        gunAudioSource.Play();
+                        StartCoroutine(InstantiateProjectile());
                     }
                 }
                 else if (shotgun)
@@ -425,13 +423,9 @@ public class Weapon : MonoBehaviour
                 {
                     if (pc.canShoot)
                     {
-                        for (int i = 0; i < burstAmount; i++)
-                        {
-                            gunAudioSource.clip = shootSound;
-                            gunAudioSource.Play();
-                            StartCoroutine(InstantiateProjectile());
-                        }
-
+                        gunAudioSource.clip = shootSound;
+                        gunAudioSource.Play();
+                        StartCoroutine(InstantiateProjectile());
                     }
                 }
                 else if (shotgun)
