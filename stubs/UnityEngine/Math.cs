@@ -62,8 +62,6 @@ namespace UnityEngine
             currentVelocity = (currentVelocity - omega * temp) * decay;
             return target + (change + temp) * decay;
         }
-
-        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
     public struct Quaternion
