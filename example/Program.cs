@@ -126,7 +126,6 @@ static class Program
         string Hud() => $"HUD reserve {gameManager.ReserveText.text} | magazine {gameManager.AmmoText.text} | {gameManager.WeaponNameText.text}";
 
         Console.WriteLine($"Player at x {player.transform.position.x:0.00}, enemy health {enemy.health}, pedestal at x 2: walking right.");
-        ground.SendMessage("OnTriggerEnter2D", null);
         feet.SendMessage("OnTriggerEnter2D", groundCollider);
         Input.Press("d");
         int enemyHealth = enemy.maxHealth, playerHealth = playerScript.health;
