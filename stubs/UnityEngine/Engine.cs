@@ -50,7 +50,8 @@ namespace UnityEngine
         {
             foreach (GameObject g in all)
             {
-                Kill(g, false);
+                g.destroyed = true;
+                g.components.ForEach(c => c.destroyed = true);
             }
             all.Clear();
             routines.Clear();
@@ -91,7 +92,7 @@ namespace UnityEngine
             {
                 if (entry.Value <= now + Epsilon)
                 {
-                    Kill(entry.Key, true);
+                    Kill(entry.Key);
                 }
             }
             if (unloadScene)
@@ -99,7 +100,7 @@ namespace UnityEngine
                 unloadScene = false;
                 foreach (GameObject g in all.Where(g => !g.inPrefab).ToArray())
                 {
-                    Kill(g, true);
+                    Kill(g);
                 }
             }
         }
@@ -243,22 +244,16 @@ namespace UnityEngine
             doomed[target] = doomed.TryGetValue(target, out double earlier) ? Math.Min(earlier, due) : due;
         }
 
-        static void Kill(GameObject target, bool detach)
+        static void Kill(GameObject target)
         {
             foreach (GameObject g in target.Tree().ToArray())
             {
                 g.destroyed = true;
                 g.components.ForEach(c => c.destroyed = true);
                 doomed.Remove(g);
-                if (detach)
-                {
-                    all.Remove(g);
-                }
+                all.Remove(g);
             }
-            if (detach)
-            {
-                target.transform.parentTransform?.children.Remove(target.transform);
-            }
+            target.transform.parentTransform?.children.Remove(target.transform);
             routines.RemoveAll(r => r.owner.destroyed);
         }
 
