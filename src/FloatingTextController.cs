@@ -23,11 +23,9 @@ public class FloatingTextController : MonoBehaviour
         FloatingText instance = Instantiate(popupText);
         Vector2 screenPosition = Camera.main.WorldToScreenPoint(new Vector2(location.position.x + Random.Range(-0.5f, 0.5f), location.position.y + Random.Range(-0.5f, 0.5f)));
 
-        // Parented to the canvas only to place it in screen space, then unparented with its local
-        // values kept as they are.
+        // Parented to the canvas, where it is drawn, at the location's screen point.
         instance.transform.SetParent( canvas.transform, false);
         instance.transform.position = screenPosition;
         instance.SetText(text);
-        instance.transform.SetParent(null, false);
     }
 }

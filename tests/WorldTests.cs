@@ -220,7 +220,7 @@ public class WorldTests : SceneTest
         Assert.True(steps.footstepSound.isPlaying);
 
         Camera();
-        Go("Canvas");
+        GameObject canvas = Go("Canvas", "Untagged", null, 640f, 360f);
         GameObject prefab = Engine.Prefab("TextParent");
         GameObject label = Go("Label", "Untagged", prefab);
         Animator clip = label.AddComponent<Animator>();
@@ -232,6 +232,8 @@ public class WorldTests : SceneTest
         FloatingTextController.CreatePopupText("12", Go("Hit", "Untagged", null, 2f).transform);
         GameObject popup = GameObject.Find("TextParent(Clone)");
         Assert.Equal("12", popup.GetComponentInChildren<Text>().text);
+        Assert.Same(canvas.transform, popup.transform.parent);
+        Assert.True(Vector3.Distance(new Vector3(784f, 360f, 0f), popup.transform.position) < 64f);
         Frames(59);
         Assert.True(popup);
         Frames(2);
