@@ -53,12 +53,12 @@ public class Enemy : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (enemyArrow.transform.rotation.z >= 90f) 
+        if (enemyArrow.transform.rotation.eulerAngles.z >= 90f) 
         {
             extraSprites.transform.localScale = new Vector3(1f, 1f, 1f);
             enemyArrow.transform.localScale = new Vector3(1f, 1f, 1f);
         }
-        else if (enemyArrow.transform.rotation.z < 90f)
+        else if (enemyArrow.transform.rotation.eulerAngles.z < 90f)
         {
             extraSprites.transform.localScale = new Vector3(-1f, 1f, 1f);
             enemyArrow.transform.localScale = new Vector3(1f, -1f, 1f);
@@ -78,7 +78,7 @@ public class Enemy : MonoBehaviour
             Instantiate(damageEffect, effectSpawn.transform.position, effectSpawn.transform.rotation);
         }
 
-        if (health <= 0 ) 
+        if (health <= 0 && !dead) 
         {
             dead = true;
             StartCoroutine(Die());

@@ -11,7 +11,7 @@ public class Footsteps : MonoBehaviour
 
     void Awake() 
     {
-        footstepSound.GetComponentInChildren<AudioSource>();
+        footstepSound = GetComponentInChildren<AudioSource>();
     }
 
     /// <summary>

@@ -51,6 +51,8 @@ public class OldMenuScript : MonoBehaviour {
 		createdCharacter = PlayerPrefs.GetInt ("CreatedCharacter");
 		print (name + ": checking if this account created a character");
 		if (createdCharacter == 0) {
+			// A new account starts from empty preferences, once, so what creation saves is kept.
+			PlayerPrefs.DeleteAll ();
 			CreateCharacter ();
 			print (name + ": Start(); calling CreateCharacter(); Void");
 			continueButton.SetActive (true);
@@ -71,7 +73,6 @@ public class OldMenuScript : MonoBehaviour {
 		if (createdCharacter == 1) {
 			settingsButton.SetActive (true);
 		} else {
-			PlayerPrefs.DeleteAll ();
 			confirmedName = false;
 		}
 	}

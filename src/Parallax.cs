@@ -55,7 +55,8 @@ public class Parallax : MonoBehaviour {
             backgrounds[x].position = Vector3.Lerp
                 (backgrounds[x].position, backgroundTargetPos, smoothing * Time.deltaTime);
         }
-        //set the previousCamPos to the cameras position at the end of the frame
-        previousCamPos = cam.position;
+        //move previousCamPos toward the camera by the same share, so the rest
+        //of the step is applied in later frames
+        previousCamPos = Vector3.Lerp(previousCamPos, cam.position, smoothing * Time.deltaTime);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -78,15 +79,15 @@ public class Projectile : MonoBehaviour
     }
 
     //Damage Checks
-    private void OnTriggerEnter2D(Collider2D col) {
+    private IEnumerator OnTriggerEnter2D(Collider2D col) {
         if (isFriendly) {
             if (col.CompareTag("Enemy")) {
                 if (fastDamage) {
-                    // Loops about 1/deltaTime times within a single trigger event: at 60 fps
-                    // roughly 60 Damage messages arrive at once.
+                    // One Damage message a frame for a second; the checks below run after it.
                     for (float x = 0; x < 1; x += 1 * Time.deltaTime) {
                         col.transform.SendMessage("Damage", damage);
                         print("Sent damage to:" + col.name + " :" + damage + " damage.");
+                        yield return null;
                     }
                 } else {
                     col.transform.SendMessage("Damage", damage);
@@ -133,7 +134,7 @@ public class Projectile : MonoBehaviour
                 }
             } else {
                 if (canPierce == true) { //Make Most Tags Inactive for Pierce
-                    if (col.CompareTag("Enemy") || col.CompareTag("Don'tTrigger") || col.CompareTag("Player")) { //If not colliding with these tags it will destroy the projectile
+                    if (col.CompareTag("Enemy") || col.CompareTag("Don'tTrigger") || col.CompareTag("Player") || col.CompareTag("localPlayer") || col.CompareTag("remotePlayer")) { //If not colliding with these tags it will destroy the projectile
                     } else {
                         Destroy(this.gameObject);
                     }

@@ -21,7 +21,6 @@ public class ProjectileCluster : MonoBehaviour
             GameObject newBullet = Instantiate(clusterProjectile, Spawn.transform.position, Quaternion.identity);
             newBullet.transform.Rotate(0f, 0f, randomY);
         }
-        // Every trigger within these 5 seconds spawns another cluster.
         Destroy(gameObject, 5f);
     }
 
@@ -44,6 +43,8 @@ public class ProjectileCluster : MonoBehaviour
             // walls do not set it off.
             if (!col.CompareTag("Player") && !col.CompareTag("Don'tTrigger") && !col.CompareTag("PlayerProjectile") && !col.CompareTag("Level")) {
                 Cluster();
+                // Spent: later contacts within the 5 seconds spawn no further cluster.
+                hasToInteract = false;
             }
         }
     }

@@ -179,7 +179,7 @@ public class Weapon : MonoBehaviour
             }
 
 
-            if (Input.GetKeyDown(KeyCode.R) && !reloading && ammoUse != ammoMax && ammoRes > 0)
+            if (Input.GetKeyDown(KeyCode.R) && !reloading && ammoUse != ammoUseMax && ammoRes > 0)
             {
                 StartCoroutine(Reload());
             }
@@ -232,8 +232,9 @@ public class Weapon : MonoBehaviour
         if (burst)
         {
             int i = 0;
-            // A burst spends one round per shot, with burstDelay between shots.
-            while(i < burstAmount)
+            // A burst spends one round per shot, with burstDelay between shots, and stops at an
+            // empty magazine.
+            while(i < burstAmount && ammoUse > 0)
             {
                 ammoUse--;
                 // Random.Range with ints excludes the upper bound, so damage varies from -amount
@@ -343,8 +344,12 @@ public class Weapon : MonoBehaviour
             {
                 if (pc.canShoot)
                 {
-                    gunAudioSource.clip = chargeSound;
-                    gunAudioSource.Play();
+                    // The charge sound starts once rather than restarting every frame.
+                    if (gunAudioSource.clip != chargeSound || !gunAudioSource.isPlaying)
+                    {
+                        gunAudioSource.clip = chargeSound;
+                        gunAudioSource.Play();
+                    }
                     // Charge builds only while pc.canShoot is true, so the cooldown after a shot
                     // pauses charging.
                     chargeTime += 1 * Time.deltaTime;

@@ -14,9 +14,8 @@ public class WeaponManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // weaponListSize is still zero in Start unless it is set in the Inspector, because Update
-        // only assigns it later.
-        if (weaponListSize > 1)
+        // Reads the list itself, since Update only assigns weaponListSize later.
+        if (weapons.Count > 1)
         {    
             RefreshList();
         }

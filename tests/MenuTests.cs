@@ -88,7 +88,11 @@ public class MenuTests : SceneTest
         OldMenuScript m = Account();
         Assert.Equal(new[] { false, true, false, false }, Steps(m));
         Assert.Equal((true, false), (m.continueButton.activeSelf, m.confirmButton.activeSelf));
+        m.cs.playerName = "Ada";
+        m.cs.SaveCharacter("");
         m.ConfirmName();
+        Frames();
+        Assert.Equal("Ada", PlayerPrefs.GetString("playerName"));
         Assert.Equal(new[] { false, false, true, false }, Steps(m));
         m.ConfirmColor();
         Assert.Equal(new[] { false, false, false, true }, Steps(m));

@@ -77,7 +77,6 @@ public class RuleTests : SceneTest
         GameObject a = Go("A"), b = Go("B"), c = Go("C");
         WeaponManager wm = Go("Holder").AddComponent<WeaponManager>();
         wm.weapons = new List<GameObject> { a, b, c };
-        wm.weaponListSize = 3;
         Frames();
         Assert.Equal(new[] { b, c, a }, wm.weapons);
         Assert.Equal(new[] { false, true, false }, new[] { a.activeSelf, b.activeSelf, c.activeSelf });

@@ -23,6 +23,12 @@ public class WorldTests : SceneTest
         Assert.Equal(40, enemy.health);
         Assert.False(shot);
         Assert.Equal(1, Count("Impact"));
+        GameObject fast = Object.Instantiate(Bullet());
+        fast.GetComponent<Projectile>().fastDamage = true;
+        fast.SendMessage("OnTriggerEnter2D", enemyBody);
+        Assert.Equal(30, enemy.health);
+        Frames();
+        Assert.Equal(20, enemy.health);
         GameObject hostile = Object.Instantiate(Bullet(false));
         hostile.SendMessage("OnTriggerEnter2D", target.AddComponent<Collider2D>());
         Assert.Equal(90, player.health);
@@ -81,7 +87,7 @@ public class WorldTests : SceneTest
         Assert.True(e.dead && e.animator.GetBool("dead") && !e.extraSprites.activeSelf);
         Frames(28);
         Assert.Equal(0, Count("Death"));
-        Frames();
+        Engine.Frame(0.1f);
         Assert.Equal(1, Count("Death"));
         Frames();
         Assert.False(e);
@@ -97,6 +103,7 @@ public class WorldTests : SceneTest
         Frames(2);
         Assert.Same(local.transform, t.player);
         Near(Quaternion.AngleAxis(Mathf.Atan2(0.475f, 5f) * Mathf.Rad2Deg - 90f, Vector3.forward).z, e.enemyArrow.transform.rotation.z);
+        Assert.Equal((1f, 1f), (e.extraSprites.transform.localScale.x, e.enemyArrow.transform.localScale.y));
         Assert.True(e.shootTime < 0.1f);
         local.transform.position = new Vector3(20f, -20f, 0f);
         remote.transform.position = new Vector3(-30f, 30f, 0f);
@@ -179,11 +186,14 @@ public class WorldTests : SceneTest
         GameObject layer = Go("Layer");
         layer.transform.position = new Vector3(0f, 1f, 2f);
         Parallax parallax = view.AddComponent<Parallax>();
-        (parallax.backgrounds, parallax.smoothing) = (new[] { layer.transform }, 60f);
+        parallax.backgrounds = new[] { layer.transform };
         Frames();
         view.transform.position = new Vector3(1f, 0f, -10f);
         Frames();
-        Assert.Equal((2f, 1f), (layer.transform.position.x, layer.transform.position.y));
+        Near(2f / 60f, layer.transform.position.x);
+        Frames(600);
+        Near(2f, layer.transform.position.x);
+        Assert.Equal(1f, layer.transform.position.y);
 
         Transform target = Go("Target").transform;
         SmoothCamera follow = view.AddComponent<SmoothCamera>();
@@ -213,11 +223,12 @@ public class WorldTests : SceneTest
         GameObject walker = Go("Walker");
         walker.SetActive(false);
         Footsteps steps = walker.AddComponent<Footsteps>();
-        (steps.footstepParticles, steps.feet, steps.footstepSound) = (Engine.Prefab("Dust"), Go("Feet", "Untagged", walker, 0f, -1f).transform, walker.AddComponent<AudioSource>());
+        (steps.footstepParticles, steps.feet) = (Engine.Prefab("Dust"), Go("Feet", "Untagged", walker, 0f, -1f).transform);
+        AudioSource sound = Go("Sound", "Untagged", walker).AddComponent<AudioSource>();
         walker.SetActive(true);
         walker.SendMessage("OnFootStep", null);
         Assert.Equal(-1f, GameObject.Find("Dust(Clone)").transform.position.y);
-        Assert.True(steps.footstepSound.isPlaying);
+        Assert.True(sound.isPlaying);
 
         Camera();
         GameObject canvas = Go("Canvas", "Untagged", null, 640f, 360f);

@@ -168,13 +168,16 @@ namespace UnityEngine
         }
 
         /// <summary>An exception in a callback is printed (once for each place and message) and
-        /// the frame goes on.</summary>
+        /// the frame goes on. A callback that returns IEnumerator runs as a coroutine.</summary>
         static void Call(MonoBehaviour script, string name, object value)
         {
             MethodInfo method = Method(script.GetType(), name);
             try
             {
-                method?.Invoke(script, method.GetParameters().Length == 0 ? null : new[] { value });
+                if (method?.Invoke(script, method.GetParameters().Length == 0 ? null : new[] { value }) is IEnumerator steps)
+                {
+                    StartCoroutine(script, steps);
+                }
             }
             catch (TargetInvocationException e)
             {

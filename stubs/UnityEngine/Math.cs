@@ -84,6 +84,19 @@ namespace UnityEngine
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
         }
 
+        /// <summary>Degrees in [0, 360), as Euler takes them.</summary>
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                double ax = Math.Asin(Math.Clamp(-2.0 * (y * z - w * x), -1.0, 1.0));
+                double ay = Math.Atan2(2.0 * (x * z + w * y), 1.0 - 2.0 * (x * x + y * y));
+                double az = Math.Atan2(2.0 * (x * y + w * z), 1.0 - 2.0 * (x * x + z * z));
+                float Degrees(double a) => (float)((a * 180.0 / Math.PI % 360.0 + 360.0) % 360.0);
+                return new Vector3(Degrees(ax), Degrees(ay), Degrees(az));
+            }
+        }
+
         internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
