@@ -138,7 +138,7 @@ public class Enemy : MonoBehaviour
             // so spread 10 gives -10 to 9.
             for (int i = 0; i < splitAmount; i++)
             {
-                GameObject proj = (GameObject)Instantiate(projectile, enemyArrow.transform.position, enemyArrow.transform.rotation);
+                GameObject proj = Instantiate(projectile, enemyArrow.transform.position, enemyArrow.transform.rotation);
                 proj.transform.Rotate(0, 0, UnityEngine.Random.Range(-spread, spread));
                 proj.GetComponent<Projectile>().speed = projectileSpeed;
                 proj.GetComponent<Projectile>().despawnTime = projectileLife;
@@ -146,7 +146,7 @@ public class Enemy : MonoBehaviour
         }
         else
         {
-            GameObject proj = (GameObject)Instantiate(projectile, enemyArrow.transform.position, enemyArrow.transform.rotation);
+            GameObject proj = Instantiate(projectile, enemyArrow.transform.position, enemyArrow.transform.rotation);
             proj.transform.Rotate(0, 0, UnityEngine.Random.Range(-spread, spread));
             proj.GetComponent<Projectile>().speed = projectileSpeed;
             proj.GetComponent<Projectile>().despawnTime = projectileLife;

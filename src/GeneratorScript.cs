@@ -24,7 +24,7 @@ public class GeneratorScript : MonoBehaviour
         // Picks one starting room uniformly. The int Random.Range excludes its max, so every index
         // is valid, but the array needs at least one entry.
         int index = Random.Range(0, startingRooms.Length);
-        GameObject root = Instantiate(startingRooms[index], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+        GameObject root = Instantiate(startingRooms[index], new Vector3(0, 0, 0), Quaternion.identity);
         rooms.Add(root); //starting room
 
         DoneGenerating();
