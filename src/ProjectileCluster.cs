@@ -15,11 +15,10 @@ public class ProjectileCluster : MonoBehaviour
 
     private void Cluster() {
         for (int i = 0; i < clusterAmount; i++) {
-            float randomY = 0;
             // Whole degrees in [-180, 179]; the int overload never returns 180.
-            randomY = Random.Range(-180, 180);
+            float randomAngle = Random.Range(-180, 180);
             GameObject newBullet = Instantiate(clusterProjectile, Spawn.transform.position, Quaternion.identity);
-            newBullet.transform.Rotate(0f, 0f, randomY);
+            newBullet.transform.Rotate(0f, 0f, randomAngle);
         }
         Destroy(gameObject, 5f);
     }

@@ -41,9 +41,9 @@ public class WeaponManager : MonoBehaviour
     /// </summary>
     public void RefreshList()
     {
-        GameObject weaponSwap = weapons[0];
-        weapons.Remove(weaponSwap);
-        weapons.Add(weaponSwap);
+        GameObject firstWeapon = weapons[0];
+        weapons.Remove(firstWeapon);
+        weapons.Add(firstWeapon);
         foreach (GameObject item in weapons)
         {
             if (item == weapons[0].gameObject)
